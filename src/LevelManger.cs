@@ -225,8 +225,9 @@ namespace LevelSelection
             {
 
                 // currentLevel is 1-based, so as an index it refers to the following level, which
-                // this unlocks.
+                // this unlocks and makes the current one.
                 Levels[currentLevel] = true;
+                currentLevel++;
                 Save();
             }
 

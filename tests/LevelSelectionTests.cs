@@ -90,10 +90,13 @@ public class LevelSelectionTests : IDisposable
         Example.LoadScene();
 
         LevelManger.ins.LevelCompleted();
+        LevelManger.ins.LevelCompleted();
 
-        var unlocked = new[] { true, true, false, false, false, false };
+        var unlocked = new[] { true, true, true, false, false, false };
         Assert.Equal(new object[] { 40, 90, unlocked, false }, Saved());
-        Assert.Equal(unlocked, Open(Example.LoadScene()));
+        var scene = Example.LoadScene();
+        Assert.Equal(unlocked, Open(scene));
+        Assert.Equal(new[] { 3 }, Current(scene));
 
         var all = Enumerable.Repeat(true, 6).ToArray();
         Write(0, 0, all);
