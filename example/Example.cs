@@ -11,8 +11,9 @@ namespace LevelSelection
     {
         static void Main(string[] args)
         {
+            int completed = args.Length > 0 ? int.Parse(args[0]) : 0;
             Print(LoadScene());
-            for (int i = 0; i < (args.Length > 0 ? int.Parse(args[0]) : 0); i++)
+            for (int i = 0; i < completed; i++)
             {
                 LevelManger.ins.LevelCompleted();
                 Print(LoadScene());
