@@ -177,6 +177,7 @@ namespace LevelSelection
             }
             catch (Exception e)
             {
+                Debug.LogException(e);
             }
             finally
             {

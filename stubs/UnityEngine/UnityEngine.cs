@@ -157,6 +157,12 @@ namespace UnityEngine
         // The folder for save files; by default the folder the program runs in.
         public static string persistentDataPath { get; set; } = Directory.GetCurrentDirectory();
     }
+
+    public static class Debug
+    {
+        // The console stands for Unity's log.
+        public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
+    }
 }
 
 namespace UnityEngine.UI
