@@ -65,7 +65,7 @@ namespace LevelSelection
                 // 1-based level number, which Levels.cs parses back.
                 if (i % 2 == 0)
                 {
-                    GameObject icon = Instantiate(IconPrefab) as GameObject;
+                    GameObject icon = Instantiate(IconPrefab);
                     icon.transform.SetParent(parentSecond);
                     // SetParent keeps world scale by default, so local scale is reset to match the
                     // parent.
@@ -74,7 +74,7 @@ namespace LevelSelection
                 }
                 else
                 {
-                    GameObject icon = Instantiate(IconPrefab) as GameObject;
+                    GameObject icon = Instantiate(IconPrefab);
                     icon.transform.SetParent(parentFirst);
                     icon.transform.localScale = new Vector3(1f, 1f, 1f);
                     icon.name = "" + i;
